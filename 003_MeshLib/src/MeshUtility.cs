@@ -17,7 +17,7 @@ namespace MeshLib
 		/// </summary>
 		/// <param name="meshs"></param>
 		/// <returns></returns>
-		public static List<Polygon> GetPolygons<T>(List<T> meshs, Dictionary<string, List<T>> allMeshs, bool isClose, MeshcodeDimension? dimension, Func<double, int> getRank, int? rank, CancellationTokenSource cancelSource) where T : MeshEntity
+		public static List<Polygon> GetPolygons<T>(List<T> meshs, Dictionary<string, List<T>> allMeshs, bool isClose, MeshcodeDimension? dimension = null, Func<double, int> getRank = null, int? rank = null, CancellationTokenSource cancelSource = null) where T : MeshEntity
 		{
 			// Old neighbour links are cleared first, because the grouping and boundary passes
 			// below only add links and never remove them.

@@ -40,7 +40,7 @@ namespace SinsuiComposer
             }
             catch (Exception ex)
             {
-                LogWriter.Log.Write(LoggerLib.LogLevel.ERROR, Util.GetCurrentMethodFullName(), ex);
+                LogWriter.Log.Write(LoggerLib.LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
             }
 
             // Close runs even after a logged exception, leaving OutputMode as it was before.

@@ -17,7 +17,7 @@ using SinsuiComposer.Common;
 using SinsuiComposer.Converter;
 using SinsuiComposer.Converter.Mesh;
 using SinsuiComposer.Utility;
-using SinsuiComposer.Utility.FileSplitInfo;
+using static SinsuiComposer.Utility.FileSplitInfo;
 
 namespace SinsuiComposer
 {

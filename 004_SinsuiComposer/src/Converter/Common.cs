@@ -6,7 +6,6 @@ using KmlLib;
 using KmlLib.Node;
 using MeshLib.Entity;
 using SinsuiComposer.Utility;
-using FeatureLib.ShapeWriter;
 using MeshLib;
 using System.IO;
 

@@ -1,10 +1,9 @@
 using System;
 using MeshReader;
-using MeshReader.KnowsExternalAdapter;
 using KmlLib;
 using KmlLib.Node;
 using SinsuiComposer.Utility;
-using FeatureLib.ColorReader;
+using static FeatureLib.ColorReader;
 using SinsuiComposer.Converter;
 
 namespace SinsuiComposer.Converter

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MeshReader;
-using MeshReader.KnowsExternalAdapter;
 using KmlLib;
 using KmlLib.Node;
 using SinsuiComposer.Utility;
-using FeatureLib.ColorReader;
+using FeatureLib;
+using static FeatureLib.ColorReader;
 using SinsuiComposer.BuisinessLogic.Entities;
 
 namespace SinsuiComposer.Converter

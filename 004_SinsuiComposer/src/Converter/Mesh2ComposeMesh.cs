@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using MeshReader.Csv;
 using MeshLib.Entity;
 using MeshLib;
 using SinsuiComposer.BuisinessLogic.Result;
 using SinsuiComposer.BuisinessLogic.Files;
 using SinsuiComposer.Common;
-using SinsuiComposer.Utility.FileSplitInfo;
-using SinsuiComposer.BuisinessLogic.Utility;
+using static SinsuiComposer.Utility.FileSplitInfo;
 
 namespace SinsuiComposer.Converter
 {
@@ -106,16 +104,15 @@ namespace SinsuiComposer.Converter
 
         /// <summary>
         /// Returns the common split count for all headers. With one file it is that file's own
-        /// count; with exactly two it is their least common multiple, for example 20 and 50 give
-        /// 100. With three or more files, only the first file's count is kept.
+        /// count; with more it is their least common multiple, for example 20 and 50 give 100.
         /// </summary>
         private int GetTargetSplitCnt(List<MaxCSVHeader> maxCSVHeaderList)
         {
             int Lcm = 0;
             for (var i = 0; i < maxCSVHeaderList.Count; i++)
             {
-                // The first header seeds the value, so for two files the multiple is taken with
-                // itself first and then with the second file.
+                // The first header seeds the value, so the multiple is taken with itself first and
+                // then with each later file.
                 if(i==0)
                 {
                     Lcm = maxCSVHeaderList[i].splitCount;   
@@ -128,10 +125,8 @@ namespace SinsuiComposer.Converter
                     case 1:
                         Lcm = maxCSVHeaderList[0].splitCount;
                         break;
-                    case 2:
-                        Lcm = MathCalc.getLcm(Lcm, maxCSVHeaderList[i].splitCount);// 最小公倍数
-                        break;
                     default:
+                        Lcm = MathCalc.getLcm(Lcm, maxCSVHeaderList[i].splitCount);// 最小公倍数
                         break;
                 }
             }

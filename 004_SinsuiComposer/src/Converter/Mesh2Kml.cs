@@ -6,13 +6,12 @@ using KmlLib.Node;
 using KmlLib.Writer;
 using MeshLib;
 using MeshLib.Entity;
-using MeshReader.Csv;
 using SinsuiComposer.BuisinessLogic.Entities;
 using SinsuiComposer.BuisinessLogic.Files;
 using SinsuiComposer.BuisinessLogic.Result;
 using SinsuiComposer.Common;
 using SinsuiComposer.Utility;
-using SinsuiComposer.Utility.FileSplitInfo;
+using static SinsuiComposer.Utility.FileSplitInfo;
 using System.IO;
 
 namespace SinsuiComposer.Converter
@@ -81,7 +80,7 @@ namespace SinsuiComposer.Converter
         /// </summary>
         protected bool IsOk(List<FormatCheckResult> results)
         {
-            if (results.Any(c => c.Result != FormatCheckResult.ResultType.OK))
+            if (results.Any(c => c.Result != ResultCode.OK))
             {
                 return false;
             }

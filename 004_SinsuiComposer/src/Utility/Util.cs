@@ -129,7 +129,7 @@ namespace SinsuiComposer.Utility
                 }
                 catch (IOException ex)
                 {
-                    LogWriter.Log.Write(LogLevel.WARNING, string.Format("file is locked. [{0}]", filePath), ex);
+                    LogWriter.Log.Write(LogLevel.Warning, string.Format("file is locked. [{0}]", filePath), ex);
                     return false;
                 }
             }
@@ -162,14 +162,14 @@ namespace SinsuiComposer.Utility
 
             if (FileSplitInfo.IsOutputMesh2(split, meshcode))
             {
-                ret = MeshUtility.GroupByMeshcode(meshs, MeshcodeDimension.Mesh2Dim);
+                ret = MeshUtility.GroupByMeshcode(meshs, MeshcodeDimension.Second);
             }
 
             if (FileSplitInfo.IsOutputMesh3(split, meshcode))
             {
                 // For narrow meshes this is the only grouping, since the Mesh2 and Whole checks
                 // are false there.
-                ret = MeshUtility.GroupByMeshcode(meshs, MeshcodeDimension.Mesh3Dim);
+                ret = MeshUtility.GroupByMeshcode(meshs, MeshcodeDimension.Third);
             }
 
             if (FileSplitInfo.IsOutputWhole(split, meshcode))
@@ -194,13 +194,13 @@ namespace SinsuiComposer.Utility
             // mesh lands in the groups that were built.
             if (FileSplitInfo.IsOutputMesh2(split, meshcode))
             {
-                string key = MeshUtility.GetGroupByMeshcode(mesh, MeshcodeDimension.Mesh2Dim);
+                string key = MeshUtility.GetGroupByMeshcode(mesh, MeshcodeDimension.Second);
                 ret.Add(key);
             }
 
             if (FileSplitInfo.IsOutputMesh3(split, meshcode))
             {
-                string key = MeshUtility.GetGroupByMeshcode(mesh, MeshcodeDimension.Mesh3Dim);
+                string key = MeshUtility.GetGroupByMeshcode(mesh, MeshcodeDimension.Third);
                 ret.Add(key);
             }
 

@@ -522,12 +522,12 @@ namespace SinsuiComposer.BuisinessLogic.Files
         /// <returns></returns>
         protected string CreateFourCornersMessage(MeshEntity.CheckFourCornersResult result)
         {
-            if (result == MeshEntity.CheckFourCornersResult.UnmatchP1P4Lon) return "P1とP4は、同経度としてください。";
-            if (result == MeshEntity.CheckFourCornersResult.UnmatchP3P2Lon) return "P2とP3は、同経度としてください。";
-            if (result == MeshEntity.CheckFourCornersResult.UnmatchP1P2Lat) return "P1とP2は、同緯度としてください。";
-            if (result == MeshEntity.CheckFourCornersResult.UnmatchP3P4Lat) return "P3とP4は、同緯度としてください。";
-            if (result == MeshEntity.CheckFourCornersResult.UnmatchP2P1Lon) return "P2はP1より大きい経度としてください。";
-            if (result == MeshEntity.CheckFourCornersResult.UnmatchP4P1Lat) return "P4はP1より大きい緯度としてください。";
+            if (result == MeshEntity.CheckFourCornersResult.DiffWestLon) return "P1とP4は、同経度としてください。";
+            if (result == MeshEntity.CheckFourCornersResult.DiffEastLon) return "P2とP3は、同経度としてください。";
+            if (result == MeshEntity.CheckFourCornersResult.DiffSouthLat) return "P1とP2は、同緯度としてください。";
+            if (result == MeshEntity.CheckFourCornersResult.DiffNorthLat) return "P3とP4は、同緯度としてください。";
+            if (result == MeshEntity.CheckFourCornersResult.ReverseLon) return "P2はP1より大きい経度としてください。";
+            if (result == MeshEntity.CheckFourCornersResult.ReverseLat) return "P4はP1より大きい緯度としてください。";
             // An empty string means no mismatch. CreateFourCornersResult relies on this to return
             // null.
             return string.Empty;

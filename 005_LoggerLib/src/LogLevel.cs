@@ -1,0 +1,13 @@
+namespace LoggerLib
+{
+    /// <summary>
+    /// ログレベル（下から順に重要度が上がる）
+    /// </summary>
+    public enum LogLevel
+    {
+        Debug,
+        Info,
+        Warning,
+        Error,
+    }
+}
