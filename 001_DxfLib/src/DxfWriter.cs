@@ -1280,12 +1280,8 @@ namespace DxfLib
 
         // 日付をJulianに変換
         public static double DateTime2Julian(DateTime dateTime) {
-            // Ticks per day: 10,000 ticks per millisecond times 1,000 ms... here 10000*10000 is
-            // ticks per second (10^8 is wrong scale?) — the product 10000L*10000 equals
-            // 100,000,000, which with 24*60*60 gives 8.64e12 ticks per day, matching 10^7 ticks
-            // per second times 86,400 times 10. Results therefore scale with this constant;
-            // changing it shifts every header date.
-            var day = 10000L * 10000 * 24 * 60 * 60;
+            // Ticks per day: 10,000 ticks per millisecond times 1,000 ms times 86,400 seconds.
+            var day = 10000L * 1000 * 24 * 60 * 60;
             // Offset in ticks so that DateTime.Ticks (counted from 0001-01-01 midnight) becomes a
             // Julian day number; 1721425.5 is the Julian date of that epoch, with .5 because
             // Julian days start at noon.
