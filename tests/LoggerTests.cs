@@ -11,9 +11,9 @@ namespace SinsuiComposer.Tests
         public void WritesOnlyAtOrAboveItsLevel()
         {
             var dir = Path.Combine(TestTable.NewFolder(), "log");
-            var logger = new Logger(dir, LogLevel.Warning);
+            var logger = new Logger(dir, LogLevel.Error);
 
-            logger.Write(LogLevel.Info, "skipped", null);
+            logger.Write(LogLevel.Warning, "skipped", null);
             logger.Write(LogLevel.Error, "frmMain.ComposeMain", new InvalidOperationException("broken"));
 
             var line = File.ReadAllLines(Path.Combine(dir, DateTime.Now.ToString("yyyyMMdd") + ".log"));

@@ -5,8 +5,6 @@ namespace LoggerLib
     /// </summary>
     public enum LogLevel
     {
-        Debug,
-        Info,
         Warning,
         Error,
     }

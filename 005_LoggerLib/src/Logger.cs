@@ -11,15 +11,15 @@ namespace LoggerLib
         private readonly object lockObject = new object();
 
         /// <summary>ログフォルダ</summary>
-        public string Folder { get; private set; }
+        private readonly string folder;
 
         /// <summary>このレベル以上のログだけを書き込む</summary>
-        public LogLevel Level { get; private set; }
+        private readonly LogLevel level;
 
         public Logger(string folder, LogLevel level)
         {
-            Folder = folder;
-            Level = level;
+            this.folder = folder;
+            this.level = level;
             Directory.CreateDirectory(folder);
         }
 
@@ -28,7 +28,7 @@ namespace LoggerLib
         /// </summary>
         public void Write(LogLevel level, string message, Exception ex)
         {
-            if (level < Level)
+            if (level < this.level)
             {
                 return;
             }
@@ -37,7 +37,7 @@ namespace LoggerLib
                                      ex == null ? string.Empty : ex.ToString().Replace(Environment.NewLine, " "));
             lock (lockObject)
             {
-                File.AppendAllText(Path.Combine(Folder, now.ToString("yyyyMMdd") + ".log"), line + Environment.NewLine);
+                File.AppendAllText(Path.Combine(folder, now.ToString("yyyyMMdd") + ".log"), line + Environment.NewLine);
             }
         }
     }

@@ -19,15 +19,12 @@ namespace KmlLib.Writer
 
         private XmlWriter writer;
 
-        public string KmlFilePath { get; private set; }
-
         /// <summary>
         /// 拡張子なしのパスを受け取り、.kmlを付けて開く（既存ファイルは上書き）
         /// </summary>
         public KmlWriter(string filePathWithoutExtension)
         {
-            KmlFilePath = filePathWithoutExtension + Extension;
-            writer = XmlWriter.Create(KmlFilePath, new XmlWriterSettings { Encoding = new UTF8Encoding(false), Indent = true });
+            writer = XmlWriter.Create(filePathWithoutExtension + Extension, new XmlWriterSettings { Encoding = new UTF8Encoding(false), Indent = true });
         }
 
         /// <summary>
