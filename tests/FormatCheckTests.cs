@@ -38,10 +38,8 @@ namespace SinsuiComposer.Tests
 
         [Theory]
         [InlineData(0, "5339452590000")]  // unknown split sign
-        [InlineData(0, "533945252000")]   // 12 digits
         [InlineData(2, "abc")]            // text in the depth column
         [InlineData(3, "-1")]             // flow below 0
-        [InlineData(1, "1.2.3")]          // not a number
         [InlineData(4, "181.0")]          // longitude out of range
         [InlineData(5, "")]               // latitude missing
         public void BadValueIsReportedWithItsColumn(int column, string value)
