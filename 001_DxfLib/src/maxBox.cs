@@ -7,10 +7,10 @@ namespace DxfLib
         /// </summary>
         public double minY = double.MaxValue;
         /// <summary>
-        /// Starts at 0, so coordinates that are all negative never raise the maximum.
+        /// Starts at MinValue so the first point always raises the maximum.
         /// </summary>
-        public double maxY = 0;
+        public double maxY = double.MinValue;
         public double minX = double.MaxValue;
-        public double maxX = 0;
+        public double maxX = double.MinValue;
     }
 }
