@@ -50,6 +50,26 @@ namespace SinsuiComposer.Tests
         }
 
         [Fact]
+        public void WesternTableOutsideTheOutputFolderGetsItsOutline()
+        {
+            var rows = new[] { TestTable.Row(20, 0, 0, "1.00"), TestTable.Row(20, 1, 1, "2.00") }
+                .Select(r => r.Split(',').Select((v, i) => i >= 4 && i % 2 == 0 ? "-" + v : v)).Select(c => string.Join(",", c));
+            var csv = TestTable.Write(TestTable.NewFolder(), "COMPOSED.CSV", rows);
+            var dir = TestTable.NewFolder();
+            var dxf = new Mesh2Dxf();
+            dxf.setRunning(true);
+
+            Assert.Equal(0, dxf.ConvertDXF(dir, csv, TestTable.SpeedLegend, TestTable.DepthLegend));
+
+            var lines = File.ReadAllLines(Path.Combine(dir, "DXF", "COMPOSED.DXF"), TestTable.Sjis);
+            var outline = Enumerable.Range(0, lines.Length - 4).Where(i => lines[i] == "LINE" && lines[i + 2] == "outline").ToList();
+            Assert.Equal(4, outline.Count);
+            // Every corner of the frame lies west of Greenwich, like the cells.
+            Assert.All(outline, i => Assert.All(Enumerable.Range(i, 16).Where(j => lines[j].Trim() == "10" || lines[j].Trim() == "11"),
+                j => Assert.True(double.Parse(lines[j + 1]) < 0)));
+        }
+
+        [Fact]
         public void JulianDateOfKnownEpoch()
         {
             Assert.Equal(2451545.0, DxfWriter.DateTime2Julian(new DateTime(2000, 1, 1, 12, 0, 0)), 6);

@@ -34,6 +34,8 @@ namespace SinsuiComposer.Tests
             Assert.Equal(0, file.MeshEntities[0].FlowSpeed);
             Assert.Equal("5339452520000", GlobalValue.GetRepresentMeshcode(GlobalValue.CsvTypes.Maxall));
             Assert.True(GlobalValue.HasMesh2());
+            // Checking the first data row alone does not count the rows.
+            Assert.Equal(new[] { "正常" }, new CsvMaxAllFile(path).CheckFormat(true).Select(r => r.Message));
         }
 
         [Theory]

@@ -56,6 +56,19 @@ namespace SinsuiComposer.Tests
         }
 
         [Fact]
+        public void UnreadableLegendFailsTheConversion()
+        {
+            var dir = TestTable.NewFolder();
+            var csv = TestTable.Write(dir, "COMPOSED.CSV", new[] { TestTable.Row(20, 0, 0, "1.00") });
+            var legend = Path.Combine(dir, "legend.csv");
+            File.WriteAllLines(legend, new[] { "0,0,0,0,MIN", "1,2,3" });
+            var kml = new Mesh2Kml();
+            kml.setRunning(true);
+
+            Assert.Equal(-1, kml.ConvertKml(dir, csv, TestTable.SpeedLegend, legend, "Title", FileSplitInfo.FileSplit.Whole));
+        }
+
+        [Fact]
         public void BrokenRowFailsTheConversion()
         {
             var dir = TestTable.NewFolder();

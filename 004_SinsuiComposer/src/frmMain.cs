@@ -646,11 +646,11 @@ namespace SinsuiComposer
                 //Max.allのヘッダー情報取得
                 List<MaxCSVHeader> headerList = GetMaxCSVHeaderList();
                 // A least common multiple above 1000 means the finest combined cell cannot be
-                // expressed as a mesh code. The message is shown, but composition still continues
-                // afterwards.
+                // expressed as a mesh code, so composition stops after the message.
                 if (GetTargetSplitCnt(headerList) > 1000)
                 {
                     MessageBox.Show("合成対象のMAXALL.CSVのメッシュサイズの最小単位がメッシュコードに対応していません。", C_MSG_TITLE_COMPOSE, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
 
                 string[] _inputFiles = new string[this.lstInputFile.Items.Count];

@@ -62,7 +62,7 @@ namespace SinsuiComposer.Converter
                                 }
                             };
             // Each colour reader receives its property's unit so it can label the ranks.
-            props.ForEach(p => p.ColReader.Unit = p.Unit);
+            props.ForEach(p => { if (p.ColReader != null) p.ColReader.Unit = p.Unit; });
             return props;
         }
 

@@ -46,15 +46,17 @@ namespace SinsuiComposer.Utility
             }
         }
 
+        private static Mutex mutex;
+
         /// <summary>
         /// 名前の重複する Mutex を検索する
         /// </summary>
         /// <retuns>True:重複あり/False:重複なし</retuns>
         public static bool IsDuplicate(string name) {
 
-            // The mutex is never released or closed here; if it is acquired, the app keeps
-            // ownership for the life of the process.
-            Mutex mutex = new Mutex(false, name);
+            // The mutex is never released or closed here; the static field keeps it from being
+            // collected, so the app keeps ownership for the life of the process.
+            mutex = new Mutex(false, name);
             if (!mutex.WaitOne(0, false)) {
                 // Mutex を取得できなかったら
                 // このアプリケーションは既に起動している

@@ -48,8 +48,8 @@ namespace SinsuiComposer.BuisinessLogic.Files {
             var results = base.CheckFormatLines(reader, isFirstDataOnly);
 
             // If the count line fails validation meshCount stays 0, so any data rows also produce
-            // this mismatch message.
-            if (meshCount != meshLineCount) {
+            // this mismatch message. A first-data-only check reads one row, so it skips the count.
+            if (!isFirstDataOnly && meshCount != meshLineCount) {
                 results.Add(new FormatCheckResult(ResultCode.NG, "浸水メッシュ数と浸水メッシュ行数が一致しません。浸水メッシュ数、浸水メッシュ行のいずれかを修正してください。"));
             }
             return results;

@@ -138,9 +138,7 @@ namespace SinsuiComposer.Converter.Mesh
 				}
 
 				//最大値のファイルから海外相当メッシュの取得
-				String maxCSVFilePath = Path.Combine(outputDirPath, fileName);
-				// The header is read from a file of the same name inside outputDirPath, not from
-				// the maxcsvfile path, so that file must exist there.
+				String maxCSVFilePath = depthFile.FilePath;
 				MaxCSVHeader maxHeader = Common.GetMaxCSVHeader(maxCSVFilePath);
 
 
