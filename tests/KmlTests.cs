@@ -56,6 +56,23 @@ namespace SinsuiComposer.Tests
         }
 
         [Fact]
+        public void JaggedHoleStaysInsideTheOuterRing()
+        {
+            var dir = TestTable.NewFolder();
+            // A 9 x 9 frame (36 outer edges) with eight teeth into its hole (44 hole edges).
+            var teeth = new[] { "1,3", "1,5", "7,3", "7,5", "3,1", "5,1", "3,7", "5,7" };
+            var rows = from y in Enumerable.Range(0, 9) from x in Enumerable.Range(0, 9)
+                       where y % 8 == 0 || x % 8 == 0 || teeth.Contains(y + "," + x)
+                       select TestTable.Row(20, y, x, "1.00", "0.20");
+
+            Assert.Equal(0, Convert(dir, rows.ToArray()));
+
+            var polygon = XDocument.Load(Path.Combine(dir, "KML", "COMPOSED_DEPTH.kml")).Descendants(Kml + "Polygon").Single();
+            Assert.Equal(37, polygon.Element(Kml + "outerBoundaryIs").Descendants(Kml + "coordinates").Single().Value.Split(' ').Length);
+            Assert.Equal(45, polygon.Element(Kml + "innerBoundaryIs").Descendants(Kml + "coordinates").Single().Value.Split(' ').Length);
+        }
+
+        [Fact]
         public void UnreadableLegendFailsTheConversion()
         {
             var dir = TestTable.NewFolder();

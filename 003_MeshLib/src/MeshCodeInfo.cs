@@ -14,12 +14,12 @@ namespace MeshLib
         private const int LastIndex1 = 99;
 
         /// <summary>
-        /// 第2・3次地域区画最後尾の添字
+        /// 第2次地域区画最後尾の添字
         /// </summary>
-        private const int LastIndex2 = 9;
+        private const int LastIndex2 = 7;
 
         /// <summary>
-        /// 第2・3次地域区画最後尾の添字
+        /// 第3次地域区画最後尾の添字
         /// </summary>
         private const int LastIndex3 = 9;
 
@@ -269,7 +269,7 @@ namespace MeshLib
                 return false;
 
             if (dimension == MeshcodeDimension.Second)
-                if (this.Y3 != MeshCodeInfo.LastIndex2)
+                if (this.Y3 != MeshCodeInfo.LastIndex3)
                     return false;
 
             return true;
@@ -302,7 +302,7 @@ namespace MeshLib
                 return false;
 
             if (dimension == MeshcodeDimension.Second)
-                if (this.X3 != MeshCodeInfo.LastIndex2)
+                if (this.X3 != MeshCodeInfo.LastIndex3)
                     return false;
 
             return true;
@@ -377,14 +377,12 @@ namespace MeshLib
 
                 if (info.Y3 < 0)
                 {
-                    // 9 is the last index for both the second and third levels, the same as
-                    // LastIndex2 and LastIndex3.
-                    info.Y3 = 9;
+                    info.Y3 = MeshCodeInfo.LastIndex3;
                     info.Y2--;
 
                     if (info.Y2 < 0)
                     {
-                        info.Y2 = 9;
+                        info.Y2 = MeshCodeInfo.LastIndex2;
                         // Y1 can go below 0 here, and a negative value no longer formats as a
                         // valid code.
                         info.Y1--;
@@ -443,12 +441,12 @@ namespace MeshLib
 
                 if (info.X3 < 0)
                 {
-                    info.X3 = 9;
+                    info.X3 = MeshCodeInfo.LastIndex3;
                     info.X2--;
 
                     if (info.X2 < 0)
                     {
-                        info.X2 = 9;
+                        info.X2 = MeshCodeInfo.LastIndex2;
                         info.X1--;
                     }//if
                 }//if

@@ -343,6 +343,7 @@ namespace MeshLib
             // ② メッシュ情報群に対して、隣接先メッシュ同志をひとつの塊にまとめる。
             for (int y = 0; y < mesh2d.GetLength(0); y++)
 			{
+				ConfirmCancel(cancelSource);
 				for (int x = 0; x < mesh2d.GetLength(1); x++)
 				{
 					var mesh = mesh2d[y, x];
@@ -541,19 +542,18 @@ namespace MeshLib
 			}
 
 			var p = new Polygon();
-			// The ring with the most edges is taken as the outer boundary and every other ring
-			// becomes a hole. If two rings tie for the largest count, the first one is the outer
-			// boundary and the other is also left out of the holes.
+			// The ring that reaches furthest west is the outer boundary, since every hole lies
+			// strictly inside it; every other ring becomes a hole.
 			if (lineGroupGroup.Count == 1)
 			{
 				p.OuterBoundary = Lines2Coordinates(lineGroupGroup.First());
 			}
 			else
 			{
-				var _list = lineGroupGroup.Select(g => new { Count = g.Count, Group = g }).ToList();
-				var max = _list.Max(g => g.Count);
-				p.OuterBoundary = Lines2Coordinates(_list.First(g => g.Count == max).Group);
-				p.InnerBoundary = _list.Where(g => g.Count != max).Select(g => Lines2Coordinates(g.Group)).ToList();
+				var _list = lineGroupGroup.Select(g => new { West = g.Min(l => l.P1Coordinate.Lon), Group = g }).ToList();
+				var outer = _list.First(g => g.West == _list.Min(h => h.West));
+				p.OuterBoundary = Lines2Coordinates(outer.Group);
+				p.InnerBoundary = _list.Where(g => g != outer).Select(g => Lines2Coordinates(g.Group)).ToList();
 			}
 			return p;
 		}
