@@ -90,7 +90,7 @@ namespace FeatureLib
                     {
                         // The box is added first so TryParse can write straight into its fields;
                         // if any parse fails, it is removed again.
-                        cbList.Add(new ColorBox());
+                        cbList.Add(new ColorBox() { Unit = valueUnit });
                         // The colour channels are not range-checked, so values outside 0-255 or
                         // negative values are kept. A non-numeric fifth field is accepted only as
                         // MIN in any case.
