@@ -1257,8 +1257,6 @@ namespace DxfLib
             // the first entry always wins initially and some index is always chosen.
             int diff = 1000;
             int mindiffnum=0;
-            // outColor is never read.
-            RGBAColor outColor = new RGBAColor();
             // Every dxfcolor entry must be non-null before this runs; the constructor fills all
             // 256, including index 0 as black (all zeros), so pure black maps to 0.
             for (int i = 0; i < this.dxfcolor.Length; i++)
@@ -1340,15 +1338,12 @@ namespace DxfLib
             double oln_lat2 = this.max.maxY + this.OutlineMargin[0];
             double oln_lon2 = this.max.maxX + this.OutlineMargin[1];
 
-            // A second writer is built only to reach the palette lookup; all lines go to this
-            // instance's file.
-            DxfWriter writer = new DxfWriter();
             RGBAColor c = new RGBAColor { Red = OutlineColor[0], Green = OutlineColor[1], Blue = OutlineColor[2] }; // 外枠の色 (白)
 
-            writer.lineWrite(this.Writer, this.OutlineLayerName, c, oln_lat2, oln_lon0, oln_lat2, oln_lon2); // 1辺目
-            writer.lineWrite(this.Writer, this.OutlineLayerName, c, oln_lat2, oln_lon2, oln_lat0, oln_lon2); // 2辺目
-            writer.lineWrite(this.Writer, this.OutlineLayerName, c, oln_lat0, oln_lon2, oln_lat0, oln_lon0); // 3辺目
-            writer.lineWrite(this.Writer, this.OutlineLayerName, c, oln_lat0, oln_lon0, oln_lat2, oln_lon0); // 4辺目
+            this.lineWrite(this.Writer, this.OutlineLayerName, c, oln_lat2, oln_lon0, oln_lat2, oln_lon2); // 1辺目
+            this.lineWrite(this.Writer, this.OutlineLayerName, c, oln_lat2, oln_lon2, oln_lat0, oln_lon2); // 2辺目
+            this.lineWrite(this.Writer, this.OutlineLayerName, c, oln_lat0, oln_lon2, oln_lat0, oln_lon0); // 3辺目
+            this.lineWrite(this.Writer, this.OutlineLayerName, c, oln_lat0, oln_lon0, oln_lat2, oln_lon0); // 4辺目
             return 0;
         }
         #endregion

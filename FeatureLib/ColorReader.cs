@@ -174,7 +174,7 @@ namespace FeatureLib
             {
                 return 0;
             }
-            else if (0 < (double)(a.FromRange - b.FromRange))
+            else if (0 < a.FromRange - b.FromRange)
             {
                 return 1;
             }

@@ -1294,7 +1294,7 @@ namespace SinsuiComposer
                             // The divisor is meshCount + 3, which adds the three header lines. For
                             // example, with 997 meshes, 100 rows written gives 100/1000*100 = 10%.
                             // The status bar is updated only every 100 rows to limit Invoke calls.
-                            double per = Math.Round(double.Parse(lineCount.ToString()) / double.Parse((header.meshCount + 3).ToString()) * 100, 0);
+                            double per = Math.Round((double)lineCount / (header.meshCount + 3) * 100, 0);
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { outPath + "の書き込み " + per.ToString() + "%" });
                         }
                     }

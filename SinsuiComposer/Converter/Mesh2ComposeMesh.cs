@@ -96,7 +96,7 @@ namespace SinsuiComposer.Converter
             List<MaxCSVHeader> headerList = new List<MaxCSVHeader>();
             for (var i = 0; i < inputFiles.Length; i++)
             {
-                MaxCSVHeader header = Common.GetMaxCSVHeader(inputFiles[i].ToString());
+                MaxCSVHeader header = Common.GetMaxCSVHeader(inputFiles[i]);
                 headerList.Add(header);
             }
             return headerList;
@@ -202,7 +202,7 @@ namespace SinsuiComposer.Converter
                     // count plus the three header lines.
                     if (i % 100 == 0)
                     {
-                        double prog = Math.Round(double.Parse((i + 1).ToString()) / double.Parse((csvHeader.meshCount + 3).ToString()) * 100, 0);
+                        double prog = Math.Round((double)(i + 1) / (csvHeader.meshCount + 3) * 100, 0);
                         NotifyProgress("浸水想定区域図合成(" + csvHeader.csvFilePath + "の読み込み)", prog);
                     }
                 }
@@ -416,7 +416,7 @@ namespace SinsuiComposer.Converter
                         {
                             // The denominator includes the three header lines, so the progress
                             // figure stays slightly under 100.
-                            double prog = Math.Round(double.Parse(outCount.ToString()) / double.Parse((header.meshCount + 3).ToString()) * 100, 0);
+                            double prog = Math.Round((double)outCount / (header.meshCount + 3) * 100, 0);
                             NotifyProgress("浸水想定区域図合成(" + outputFilePath + "の書き込み)", prog);
                         }
                     }

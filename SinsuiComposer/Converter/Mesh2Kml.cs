@@ -166,7 +166,7 @@ namespace SinsuiComposer.Converter
                     // Progress counts finished part files, not cells.
                     progval = progval + 1;
 
-                    double dprog = Math.Round((progval / double.Parse(files.Length.ToString())) * 100, 0);
+                    double dprog = Math.Round((progval / files.Length) * 100, 0);
                     NotifyProgress("KMLデータ変換", dprog);
                    
                 }

@@ -125,7 +125,7 @@ namespace SinsuiComposer.Converter
                             // writes, so 500 writes reports 500/2000×90 = 22.5, rounded to 22.
                             // Group count is taken from the current mesh, so the figure can move
                             // unevenly if meshes fall in different numbers of groups.
-                            this.NotifyProgress("GISデータ変換", Math.Round(readcount / double.Parse(((meshCount * groups.Count)).ToString()) * 90, 0));
+                            this.NotifyProgress("GISデータ変換", Math.Round(readcount / (meshCount * groups.Count) * 90, 0));
                         }
                     }
                 }
@@ -182,7 +182,7 @@ namespace SinsuiComposer.Converter
             ShapePolyGon sp = new ShapePolyGon();
             sp.Points = this.Coordinate2Point(mesh);
             sp.Attr = new List<string>();
-            sp.Attr.Add(mesh.MeshCode.ToString());//メッシュコード                
+            sp.Attr.Add(mesh.MeshCode);//メッシュコード                
             sp.Attr.Add(this.ToDecimalString(mesh.Altitude, ElevationDecimalLen));//地盤
             sp.Attr.Add(this.ToDecimalString(mesh.FloodDepth, DepthDecimalLen));//浸水深
             sp.Attr.Add(depthRank.ToString());//浸水深区分
@@ -228,7 +228,7 @@ namespace SinsuiComposer.Converter
                 writecount++;
                 // Terminating writers fills the 90–95% band. Example: with 4 writers, the second
                 // one done reports 2/4×5+90 = 92.5, which rounds to 92 under banker's rounding.
-                this.NotifyProgress("GISデータ変換", Math.Round(writecount / double.Parse(writers.Count.ToString()) * 5 + 90, 0));
+                this.NotifyProgress("GISデータ変換", Math.Round(writecount / writers.Count * 5 + 90, 0));
             }
             return 0;
         }

@@ -140,9 +140,7 @@ namespace SinsuiComposer.BuisinessLogic.Files
             // resumes where the last one stopped, so repeated calls walk through the data lines.
             while (reader.Peek() >= 0)
             {
-                var readResults = "";
-
-                readResults = reader.ReadLine();
+                var readResults = reader.ReadLine();
                 ++currentLineNo;
 
                 // データ行以外はスキップ

@@ -181,7 +181,7 @@ namespace SinsuiComposer.Converter.Mesh
 							// The total is meshCount * 2 because every mesh is written once per
 							// layer; e.g. nowCount 300 with meshCount 1000 gives 15. Progress is
 							// sent only every 100 meshes, so the last report can stay below 100.
-							double progressVal = Math.Round(double.Parse(nowCount.ToString()) / double.Parse((maxHeader.meshCount * 2).ToString()) * 100, 0);
+							double progressVal = Math.Round((double)nowCount / (maxHeader.meshCount * 2) * 100, 0);
 
 							base.NotifyProgress(Constant.CADDataOutputTitleName, progressVal);
 
@@ -231,7 +231,7 @@ namespace SinsuiComposer.Converter.Mesh
 						if (nowCount % 100 == 0)
 						{
 
-							double progressVal = Math.Round(double.Parse(nowCount.ToString()) / double.Parse((maxHeader.meshCount * 2).ToString()) * 100, 0);
+							double progressVal = Math.Round((double)nowCount / (maxHeader.meshCount * 2) * 100, 0);
 
 							base.NotifyProgress(Constant.CADDataOutputTitleName, progressVal);
 
