@@ -1278,8 +1278,7 @@ namespace DxfLib
 
         // 日付をJulianに変換
         public static double DateTime2Julian(DateTime dateTime) {
-            // Ticks per day: 10,000 ticks per millisecond times 1,000 ms times 86,400 seconds.
-            var day = 10000L * 1000 * 24 * 60 * 60;
+            var day = TimeSpan.TicksPerDay;
             // Offset in ticks so that DateTime.Ticks (counted from 0001-01-01 midnight) becomes a
             // Julian day number; 1721425.5 is the Julian date of that epoch, with .5 because
             // Julian days start at noon.
@@ -1404,7 +1403,7 @@ namespace DxfLib
             d2_lon0 += LegendMargin;
             // Starts at 1, so the first color-list entry never gets a legend row.
             for ( int i=1; i<lst.Count; i++ ) { 
-                d2_lat0 -= 0.0007300000000000001;  // 1行分下にずらす。 間隔は約 0.00073
+                d2_lat0 -= LegendMargin + LegendTextMargin;  // 1行分下にずらす。 間隔は約 0.00073
                 RGBAColor cl1 = lst[i];
                 // 四角(塗りつぶし)で凡例の色を出力
 

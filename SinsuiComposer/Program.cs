@@ -51,7 +51,7 @@ namespace SinsuiComposer
                 {
                     MessageBox.Show(
                         "浸水想定区域図合成ツールは既に起動しています。",
-                        "浸水想定区域図合成ツール",
+                        Constant.ApplicationName,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Error);
                     // Returning here still runs the finally block, which closes the handle without

@@ -192,7 +192,7 @@ namespace SinsuiComposer
         {
             //FolderBrowserDialog クラスのインスタンスを作成
             FolderBrowserDialog fbd = new FolderBrowserDialog();
-            fbd.Description = "フォルダを指定してください。";
+            fbd.Description = Messages.InformationFolderSelect;
             fbd.RootFolder = Environment.SpecialFolder.Desktop;
             fbd.SelectedPath = savedOutPutFolders;
             fbd.ShowNewFolderButton = true;
@@ -235,7 +235,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
         }
 
@@ -266,7 +266,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
         }
 
@@ -297,7 +297,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
         }
 
@@ -325,9 +325,9 @@ namespace SinsuiComposer
             //合成ファイルパス
             string csvComposedFilePath = Path.Combine(this.txtOutputDir.Text, Constant.ComposedFileName);
             //流速ファイルパス
-            string speedLegendFilePath = Path.Combine(Constant.LegendFolder, "legend_flowspeed.csv");
+            string speedLegendFilePath = Path.Combine(Constant.LegendFolder, Constant.FlowspeedLegendFileName);
             //水深ファイルパス
-            string depthLegendFilePath = Path.Combine(Constant.LegendFolder, "legend_flooddepth.csv");
+            string depthLegendFilePath = Path.Combine(Constant.LegendFolder, Constant.FlooddepthLegendFileName);
 
             // The order matters. The representative mesh codes are cleared, then the input checks
             // run, then the overwrite and title prompts appear, and only then is isRun set.
@@ -342,7 +342,7 @@ namespace SinsuiComposer
                     return;
                 }
                 //上書き確認
-                if (MessageBox.Show("ファイルが存在する場合は上書きされます。\n続行しますか？",
+                if (MessageBox.Show(Messages.QestionFileOverwriteCheck,
                                       C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {
                     return;
@@ -358,7 +358,7 @@ namespace SinsuiComposer
                 //対象ファイルが存在しない場合は処理を終了
                 if (GetMaxCSVHeader(csvComposedFilePath).meshCount < 1)
                 {
-                    MessageBox.Show("出力するファイルにメッシュデータがありません。", C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(Messages.InformationTargetNoMesh, C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
 
@@ -394,18 +394,18 @@ namespace SinsuiComposer
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "KMLデータ変換完了" });
 
-                            MessageBox.Show("KMLデータの変換が成功しました。", C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(Messages.InformationKMLOutputSuccess, C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             // After success, Explorer opens the KML subfolder of the output
                             // folder.
-                            Process.Start(Path.Combine(this.txtOutputDir.Text, "KML"));
+                            Process.Start(Path.Combine(this.txtOutputDir.Text, Constant.KMLDirectoryName));
                             break;
                         case -1:
-                            MessageBox.Show("KMLデータの変換が失敗しました。", C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(Messages.ErrorKMLOutput, C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "" });
                             break;
                         case -2:
-                            MessageBox.Show("KMLデータの変換を中断しました。", C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(Messages.StopKMLOutput, C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "" });
                             break;
@@ -425,7 +425,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
             finally
             {
@@ -461,7 +461,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
         }
 
@@ -500,7 +500,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
         }
 
@@ -535,7 +535,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
         }
 
@@ -568,7 +568,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
         }
 
@@ -601,7 +601,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
         }
         #endregion
@@ -624,7 +624,7 @@ namespace SinsuiComposer
                     return;
                 }
 
-                if (MessageBox.Show("ファイルが存在する場合は上書きされます。\n続行しますか？", 
+                if (MessageBox.Show(Messages.QestionFileOverwriteCheck, 
                                      C_MSG_TITLE_COMPOSE, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {
                     return;
@@ -649,7 +649,7 @@ namespace SinsuiComposer
                 // expressed as a mesh code, so composition stops after the message.
                 if (GetTargetSplitCnt(headerList) > 1000)
                 {
-                    MessageBox.Show("合成対象のMAXALL.CSVのメッシュサイズの最小単位がメッシュコードに対応していません。", C_MSG_TITLE_COMPOSE, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(Messages.InformationTargetMeshSizeExcluded, C_MSG_TITLE_COMPOSE, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
@@ -678,17 +678,17 @@ namespace SinsuiComposer
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "浸水想定区域図合成完了" });
 
-                            MessageBox.Show("浸水想定区域図の合成が成功しました。", C_MSG_TITLE_COMPOSE, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(Messages.InformationCSVCompose, C_MSG_TITLE_COMPOSE, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             //エクスプローラで出力先フォルダを開く
                             System.Diagnostics.Process.Start(this.txtOutputDir.Text);
                             break;
                         case -1:
-                            MessageBox.Show("浸水想定区域図の合成が失敗しました。", C_MSG_TITLE_COMPOSE, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(Messages.ErrorCSVCompose, C_MSG_TITLE_COMPOSE, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "" });
                             break;
                         case -2:
-                            MessageBox.Show("浸水想定区域図の合成を中断しました。", C_MSG_TITLE_COMPOSE, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(Messages.StopCSVCompose, C_MSG_TITLE_COMPOSE, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "" });
                             break;
@@ -708,7 +708,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
             finally
             {
@@ -726,9 +726,9 @@ namespace SinsuiComposer
             //合成ファイルパス
             string csvComposedFilePath = Path.Combine(this.txtOutputDir.Text, Constant.ComposedFileName);
             //流速ファイルパス
-            string speedLegendFilePath = Path.Combine(Constant.LegendFolder, "legend_flowspeed.csv");
+            string speedLegendFilePath = Path.Combine(Constant.LegendFolder, Constant.FlowspeedLegendFileName);
             //水深ファイルパス
-            string depthLegendFilePath = Path.Combine(Constant.LegendFolder, "legend_flooddepth.csv");
+            string depthLegendFilePath = Path.Combine(Constant.LegendFolder, Constant.FlooddepthLegendFileName);
 
             try
             {
@@ -740,7 +740,7 @@ namespace SinsuiComposer
                     return;
                 }
                 //上書き確認
-                if (MessageBox.Show("ファイルが存在する場合は上書きされます。\n続行しますか？", 
+                if (MessageBox.Show(Messages.QestionFileOverwriteCheck, 
                                      C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {
                     return;
@@ -754,7 +754,7 @@ namespace SinsuiComposer
                 MaxCSVHeader header = GetMaxCSVHeader(csvComposedFilePath);
                 if (header.meshCount < 1)
                 {
-                    MessageBox.Show("出力するファイルにメッシュデータがありません。", C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(Messages.InformationTargetNoMesh, C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
                 int totalCount = header.meshCount;
@@ -785,16 +785,16 @@ namespace SinsuiComposer
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "GISデータ変換完了" });
 
-                            MessageBox.Show("GISデータの変換が成功しました。", C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                            Process.Start(Path.Combine(this.txtOutputDir.Text, "SHAPE"));
+                            MessageBox.Show(Messages.InformationGISDataOutputSuccess, C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            Process.Start(Path.Combine(this.txtOutputDir.Text, Constant.GISDirectoryName));
                             break;
                         case -1:
-                            MessageBox.Show("GISデータの変換が失敗しました。", C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(Messages.ErrorGISDataOutput, C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "" });
                             break;
                         case -2:
-                            MessageBox.Show("GISデータの変換を中断しました。", C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(Messages.StopGISDataOutput, C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "" });
                             break;
@@ -815,7 +815,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
             finally
             {
@@ -862,9 +862,9 @@ namespace SinsuiComposer
             //合成ファイルパス
             string csvComposedFilePath = Path.Combine(this.txtOutputDir.Text, Constant.ComposedFileName);
             //流速ファイルパス
-            string speedLegendFilePath = Path.Combine(Constant.LegendFolder, "legend_flowspeed.csv");
+            string speedLegendFilePath = Path.Combine(Constant.LegendFolder, Constant.FlowspeedLegendFileName);
             //水深ファイルパス
-            string depthLegendFilePath = Path.Combine(Constant.LegendFolder, "legend_flooddepth.csv");
+            string depthLegendFilePath = Path.Combine(Constant.LegendFolder, Constant.FlooddepthLegendFileName);
 
             try
             {
@@ -876,7 +876,7 @@ namespace SinsuiComposer
                     return;
                 }
                 //上書き確認
-                if (MessageBox.Show("ファイルが存在する場合は上書きされます。\n続行しますか？", 
+                if (MessageBox.Show(Messages.QestionFileOverwriteCheck, 
                                      C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {
                     return;
@@ -889,7 +889,7 @@ namespace SinsuiComposer
                 //対象ファイルが存在しない場合は処理を終了
                 if (GetMaxCSVHeader(csvComposedFilePath).meshCount < 1)
                 {
-                    MessageBox.Show("出力するファイルにメッシュデータがありません。", C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(Messages.InformationTargetNoMesh, C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
 
@@ -912,18 +912,18 @@ namespace SinsuiComposer
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "CADデータ変換完了" });
 
-                            MessageBox.Show("CADデータの変換が成功しました。", C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(Messages.InformationCADOutputSuccess, C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             //エクスプローラで出力先フォルダを開く
                                                         
-                            Process.Start(Path.Combine(this.txtOutputDir.Text, "DXF"));
+                            Process.Start(Path.Combine(this.txtOutputDir.Text, Constant.CADDirectoryName));
                             break;
                         case -1:
-                            MessageBox.Show("CADデータの変換が失敗しました。", C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(Messages.ErrorCADDataOutput, C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "" });
                             break;
                         case -2:
-                            MessageBox.Show("CADデータの変換を中断しました。", C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(Messages.StopCADDataOutput, C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             //StatusBar
                             this.Invoke(new statusBarDelegate(StatusBar), new object[] { "" });
                             break;
@@ -943,7 +943,7 @@ namespace SinsuiComposer
             catch (Exception ex)
             {
                 Utility.LogWriter.Log.Write(LogLevel.Error, Util.GetCurrentMethodFullName(), ex);
-                this.ShowErrorMessage("エラーが発生しました。", ex);
+                this.ShowErrorMessage(Messages.ErrorOccurred, ex);
             }
             finally
             {
@@ -1138,7 +1138,7 @@ namespace SinsuiComposer
             {
                 if (headerList[i].meshCount < 1)
                 {
-                    MessageBox.Show("出力するファイルにメッシュデータがありません。", title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(Messages.InformationTargetNoMesh, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
             }
@@ -1247,7 +1247,7 @@ namespace SinsuiComposer
                             //処理中止
                             bolNormal = false;
 
-                            MessageBox.Show("浸水想定区域図の合成を中断しました。", C_MSG_TITLE_COMPOSE,
+                            MessageBox.Show(Messages.StopCSVCompose, C_MSG_TITLE_COMPOSE,
                                                     MessageBoxButtons.OK, MessageBoxIcon.Information);
                             //falseを返す
                             return bolNormal;
@@ -1317,7 +1317,7 @@ namespace SinsuiComposer
         {
             //FolderBrowserDialog クラスのインスタンスを作成
             FolderBrowserDialog fbd = new FolderBrowserDialog();
-            fbd.Description = "フォルダを指定してください。";
+            fbd.Description = Messages.InformationFolderSelect;
             fbd.RootFolder = Environment.SpecialFolder.Desktop;
             fbd.SelectedPath = savedOutPutFolders;
             fbd.ShowNewFolderButton = true;

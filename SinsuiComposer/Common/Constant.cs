@@ -117,10 +117,6 @@ namespace SinsuiComposer.Common {
         /// </summary>
         public const string GISDirectoryName = "SHAPE";
         public const string KMLDirectoryName = "KML";
-        /// <summary>
-        /// Mesh2Dxf builds its folder from the literal "DXF" rather than this constant, so changing
-        /// the value here does not move that output.
-        /// </summary>
         public const string CADDirectoryName = "DXF";
 
         /// <summary>

@@ -203,7 +203,7 @@ namespace SinsuiComposer.Converter
                     if (i % 100 == 0)
                     {
                         double prog = Math.Round((double)(i + 1) / (csvHeader.meshCount + 3) * 100, 0);
-                        NotifyProgress("浸水想定区域図合成(" + csvHeader.csvFilePath + "の読み込み)", prog);
+                        NotifyProgress(Constant.ComposeTitleName + "(" + csvHeader.csvFilePath + "の読み込み)", prog);
                     }
                 }
             }
@@ -417,7 +417,7 @@ namespace SinsuiComposer.Converter
                             // The denominator includes the three header lines, so the progress
                             // figure stays slightly under 100.
                             double prog = Math.Round((double)outCount / (header.meshCount + 3) * 100, 0);
-                            NotifyProgress("浸水想定区域図合成(" + outputFilePath + "の書き込み)", prog);
+                            NotifyProgress(Constant.ComposeTitleName + "(" + outputFilePath + "の書き込み)", prog);
                         }
                     }
                 }

@@ -167,7 +167,7 @@ namespace SinsuiComposer.Converter
                     progval = progval + 1;
 
                     double dprog = Math.Round((progval / files.Length) * 100, 0);
-                    NotifyProgress("KMLデータ変換", dprog);
+                    NotifyProgress(Constant.KMLDataOutputTitleName, dprog);
                    
                 }
             }
@@ -205,7 +205,7 @@ namespace SinsuiComposer.Converter
         protected int CreateMeshKml<T>(string rootFolder, string subTitle, string fileName, string fileIdentifier, string description, DataProperty prop,
                                    int timeBegin, int timeEnd, List<T> meshs, Func<T, double> valueSelector, FileSplit outputMode, string representMeshcode, int prog) where T : MeshEntity
         {
-            string dest = Path.Combine(rootFolder, "KML");
+            string dest = Path.Combine(rootFolder, Constant.KMLDirectoryName);
             if (!Directory.Exists(dest))
             {
                 Directory.CreateDirectory(dest);

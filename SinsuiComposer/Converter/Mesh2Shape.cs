@@ -77,7 +77,7 @@ namespace SinsuiComposer.Converter
         private int WriteDepthShape<T>(T csv, string destFolderPath, ColorReader speedCr, ColorReader depthCr, int meshCount, FileSplitInfo.FileSplit outputMode, string representMeshcode)
             where T : CsvCaseDepthFile
         {
-            var shpFolder = Path.Combine(destFolderPath, "SHAPE");
+            var shpFolder = Path.Combine(destFolderPath, Constant.GISDirectoryName);
             this.CreateFolder(shpFolder);
             var writers = new Dictionary<string, ShapefileWriter>();
             try
@@ -125,7 +125,7 @@ namespace SinsuiComposer.Converter
                             // writes, so 500 writes reports 500/2000×90 = 22.5, rounded to 22.
                             // Group count is taken from the current mesh, so the figure can move
                             // unevenly if meshes fall in different numbers of groups.
-                            this.NotifyProgress("GISデータ変換", Math.Round(readcount / (meshCount * groups.Count) * 90, 0));
+                            this.NotifyProgress(Constant.GISDataOutputTitleName, Math.Round(readcount / (meshCount * groups.Count) * 90, 0));
                         }
                     }
                 }
@@ -228,7 +228,7 @@ namespace SinsuiComposer.Converter
                 writecount++;
                 // Terminating writers fills the 90–95% band. Example: with 4 writers, the second
                 // one done reports 2/4×5+90 = 92.5, which rounds to 92 under banker's rounding.
-                this.NotifyProgress("GISデータ変換", Math.Round(writecount / writers.Count * 5 + 90, 0));
+                this.NotifyProgress(Constant.GISDataOutputTitleName, Math.Round(writecount / writers.Count * 5 + 90, 0));
             }
             return 0;
         }
@@ -308,12 +308,12 @@ namespace SinsuiComposer.Converter
 
         protected void SetDbfAltitude(dbfSetting ds)
         {
-            ds.AddField("標高", 10, 2, 'N');
+            ds.AddField("標高", 10, ElevationDecimalLen, 'N');
         }
 
         protected void SetDbfDepth(dbfSetting ds)
         {
-            ds.AddField("浸水深", 10, 3, 'N');
+            ds.AddField("浸水深", 10, DepthDecimalLen, 'N');
             this.SetDbfDepthRank(ds);
         }
 
@@ -324,7 +324,7 @@ namespace SinsuiComposer.Converter
 
         protected void SetDbfSpeed(dbfSetting ds)
         {
-            ds.AddField("流速", 10, 3, 'N');
+            ds.AddField("流速", 10, SpeedDecimalLen, 'N');
             this.SetDbfSpeedRank(ds);
         }
         protected void SetDbfSpeedRank(dbfSetting ds)

@@ -97,7 +97,7 @@ namespace SinsuiComposer.Converter.Mesh
 
 			//DXFの出力
 
-			string workFolder = Path.Combine(outputDirPath, "DXF");
+			string workFolder = Path.Combine(outputDirPath, Constant.CADDirectoryName);
 
 			string fileName2 = Path.GetFileNameWithoutExtension(fileName);
 
