@@ -207,12 +207,12 @@ namespace MeshLib
 
 		public static int GetCount(double min, double max, double span)
 		{
-			var harf = span / 2;
+			var half = span / 2;
 			// The count is rounded to the nearest whole cell rather than truncated, so
 			// floating-point error in the corner coordinates does not drop a column. For example,
 			// a span of 0.0375 with a width of 0.0125 gives (0.0375 + 0.00625) / 0.0125 = 3.5,
 			// which truncates to 3.
-			return (int)((max - min + harf) / span);
+			return (int)((max - min + half) / span);
 		}
 
 		public static int GetSplitCount(string meshcode)
@@ -691,10 +691,10 @@ namespace MeshLib
 					{
 						if (x < lenx - 1)
 						{
-							var leftMesh = masu[x + 1, y];
-							if (leftMesh != null)
+							var rightMesh = masu[x + 1, y];
+							if (rightMesh != null)
 							{
-								masu[x, y].SetEastMesh(leftMesh);
+								masu[x, y].SetEastMesh(rightMesh);
 							}
 						}
 						if (y < leny - 1)
@@ -718,16 +718,16 @@ namespace MeshLib
 		{
 			//まず2次メッシュを求める
 			var unitmesh = Lonlat2Mesh(_4lon, _4lat);
-			var x1 = int.Parse(unitmesh.Substring(0, 2));
-			var x2 = int.Parse(unitmesh.Substring(2, 2));
-			var y1 = int.Parse(unitmesh.Substring(4, 1));
-			var y2 = int.Parse(unitmesh.Substring(5, 1));
-			var x3 = int.Parse(unitmesh.Substring(6, 1));
-			var x4 = int.Parse(unitmesh.Substring(7, 1));
+			var lat1 = int.Parse(unitmesh.Substring(0, 2));
+			var lon1 = int.Parse(unitmesh.Substring(2, 2));
+			var lat2 = int.Parse(unitmesh.Substring(4, 1));
+			var lon2 = int.Parse(unitmesh.Substring(5, 1));
+			var lat3 = int.Parse(unitmesh.Substring(6, 1));
+			var lon3 = int.Parse(unitmesh.Substring(7, 1));
 
 			// 計算開始座標
-			var base_lat = ((x1 * 80) + (y1 * 10) + x3) * (30.0 / 3600.0); // = base_lat に代入
-			var base_lon = ((x2 * 80) + (y2 * 10) + x4) * (45.0 / 3600.0) + 100; // = base_lon に代入
+			var base_lat = ((lat1 * 80) + (lat2 * 10) + lat3) * (30.0 / 3600.0); // = base_lat に代入
+			var base_lon = ((lon1 * 80) + (lon2 * 10) + lon3) * (45.0 / 3600.0) + 100; // = base_lon に代入
 
 			// Truncating toward zero gives the sub-cell index inside the 3rd-level cell. For
 			// example, a split of 10 makes each sub-cell 0.00125 degrees wide.
@@ -798,63 +798,63 @@ namespace MeshLib
 			if (split < 200)
 			{
 				return string.Format("{0:00}{1:00}{2}{3}{4}{5}{6}{7:00}{8:00}",
-					x1, x2, y1, y2, x3, x4, splitChar, yi, xi);
+					lat1, lon1, lat2, lon2, lat3, lon3, splitChar, yi, xi);
 			}
 			else
 			{
 				return string.Format("{0:00}{1:00}{2}{3}{4}{5}{6}{7:000}{8:000}",
-					x1, x2, y1, y2, x3, x4, splitChar, yi, xi);
+					lat1, lon1, lat2, lon2, lat3, lon3, splitChar, yi, xi);
 			}
 		}
 
 		public static string Lonlat2Mesh(double lon, double lat)
 		{
 			// The latitude is counted in 30-second steps and the longitude in 1/80-degree steps
-			// from 100 degrees east. For example, lat 35.0 gives y = 4200, so x1 = 52, y2 = 0 and
-			// y1 = 5.
+			// from 100 degrees east. For example, lat 35.0 gives y = 4200, so lat1 = 52, lat3 = 0
+			// and lat2 = 4.
 			var y = (int)(lat / (30.0 / 3600.0));
-			var x1 = y / 80;
-			var y2 = y % 10;
-			var y1 = (y - x1 * 80 - y2) / 10;
+			var lat1 = y / 80;
+			var lat3 = y % 10;
+			var lat2 = (y - lat1 * 80 - lat3) / 10;
 			var x = (int)((lon - 100.0) / (1.0 / 80.0));
-			var x2 = x / 80;
-			var x4 = x % 10;
-			var x3 = (x - x2 * 80 - x4) / 10;
+			var lon1 = x / 80;
+			var lon3 = x % 10;
+			var lon2 = (x - lon1 * 80 - lon3) / 10;
 			// Digits are written in the order lat, lon, lat-tenths, lon-tenths, lat-units,
 			// lon-units. This is the layout the other methods read back by position.
-			return string.Format("{0:00}{1:00}{2:0}{3:0}{4:0}{5:0}", x1, x2, y1, x3, y2, x4);
+			return string.Format("{0:00}{1:00}{2:0}{3:0}{4:0}{5:0}", lat1, lon1, lat2, lon2, lat3, lon3);
 		}
 
 		public static void Mesh2Lonlat(string _4meshcode, out double _4lon, out double _4lat, out int splitCnt)
 		{
 			//細分の取得
-			var val_c = GetSplitCount(_4meshcode);
-			splitCnt = val_c;
+			var splitCount = GetSplitCount(_4meshcode);
+			splitCnt = splitCount;
 
 			//2次メッシュの取得
-			int val_a = int.Parse(_4meshcode.Substring(0, 2));
-			int val_b = int.Parse(_4meshcode.Substring(2, 2));
-			int val_c_ = int.Parse(_4meshcode.Substring(4, 1));
-			int val_d = int.Parse(_4meshcode.Substring(5, 1));
-			int val_e = int.Parse(_4meshcode.Substring(6, 1));
-			int val_f = int.Parse(_4meshcode.Substring(7, 1));
+			int lat1 = int.Parse(_4meshcode.Substring(0, 2));
+			int lon1 = int.Parse(_4meshcode.Substring(2, 2));
+			int lat2 = int.Parse(_4meshcode.Substring(4, 1));
+			int lon2 = int.Parse(_4meshcode.Substring(5, 1));
+			int lat3 = int.Parse(_4meshcode.Substring(6, 1));
+			int lon3 = int.Parse(_4meshcode.Substring(7, 1));
 
 			// 座標を求める
 			const double _2meshWidth = 1;
 			const double _2meshHeight = 30.0 / 3600.0;
-			_4lat = (val_a * 80 + val_c_ * 10 + val_e) * _2meshHeight;
-			_4lon = (val_b * 80 + val_d * 10 + val_f) * _2meshWidth / 80.0 + 100.0;
+			_4lat = (lat1 * 80 + lat2 * 10 + lat3) * _2meshHeight;
+			_4lon = (lon1 * 80 + lon2 * 10 + lon3) * _2meshWidth / 80.0 + 100.0;
 
 			// The sub-cell part starts after the split character at index 8. Its first half is the
 			// row and its second half is the column. The result is the south-west corner, not the
 			// centre.
 			var _4mesh = _4meshcode.Substring(9);
 			var y = int.Parse(_4mesh.Substring(0,_4mesh.Length/2));
-			var x = int.Parse(_4mesh.Substring(_4mesh.Length/2)) * _3meshWidth / val_c;
-			var w = y * _3meshHeight / val_c;
+			var lonOffset = int.Parse(_4mesh.Substring(_4mesh.Length/2)) * _3meshWidth / splitCount;
+			var latOffset = y * _3meshHeight / splitCount;
 
-			_4lat += w;
-			_4lon += x;
+			_4lat += latOffset;
+			_4lon += lonOffset;
 		}
 
 		#endregion
