@@ -23,7 +23,7 @@ namespace SinsuiComposer.Converter
             public string Unit { get; set; }
             public string DataName { get; set; }
             public Func<MeshData, double> ValueSelector { get; set; }
-            public Func<DepthMeshEntity, double> ValueSelector2 { get; set; }
+            public Func<DepthMeshEntity, double> EntityValueSelector { get; set; }
             public ColorReader ColReader { get; set; }
         }
         public enum ConvertMode

@@ -162,10 +162,10 @@ namespace SinsuiComposer.Converter
                         // Columns are cell code, elevation, depth, flow, then four corner lon/lat
                         // pairs. A short row or a number that will not parse throws.
                         string[] arry = readLine.Split(',').Select(x => x.Trim()).ToArray();
-                        CoordinateEntity leftUpper = new CoordinateEntity(double.Parse(arry[4]), double.Parse(arry[5]));
-                        CoordinateEntity leftLower = new CoordinateEntity(double.Parse(arry[6]), double.Parse(arry[7]));
+                        CoordinateEntity leftLower = new CoordinateEntity(double.Parse(arry[4]), double.Parse(arry[5]));
+                        CoordinateEntity rightLower = new CoordinateEntity(double.Parse(arry[6]), double.Parse(arry[7]));
                         CoordinateEntity rightUpper = new CoordinateEntity(double.Parse(arry[8]), double.Parse(arry[9]));
-                        CoordinateEntity rightLower = new CoordinateEntity(double.Parse(arry[10]), double.Parse(arry[11]));
+                        CoordinateEntity leftUpper = new CoordinateEntity(double.Parse(arry[10]), double.Parse(arry[11]));
                         MaxCSVLineData4Compose lineData = new MaxCSVLineData4Compose()
                                       {
                                           meshCode = arry[0],
@@ -173,7 +173,7 @@ namespace SinsuiComposer.Converter
                                           depthofImmersion = arry[2],
                                           flowRate = arry[3],
                                           divCount = num,
-                                          meshCoord = new MeshEntity(arry[0], double.Parse(arry[2]), leftUpper, leftLower, rightUpper, rightLower),
+                                          meshCoord = new MeshEntity(arry[0], double.Parse(arry[2]), leftLower, rightLower, rightUpper, leftUpper),
                                           beforeSplitCount = csvHeader.splitCount,
                                           afterSplitCount = Lcm
                                       };
@@ -216,7 +216,7 @@ namespace SinsuiComposer.Converter
 
         /// <summary>
         /// Builds the fine cell codes covered by one cell. The first eight characters are kept. The
-        /// sub-cell X/Y indices (two digits each in a 13-character code, three digits in a
+        /// sub-cell Y/X indices (two digits each in a 13-character code, three digits in a
         /// 15-character code) are multiplied by divCount and then expanded over a divCount x
         /// divCount block. For example, X=3 and divCount=4 give X 12..15.
         /// </summary>
@@ -232,18 +232,18 @@ namespace SinsuiComposer.Converter
             int startX = 0;
             int startY = 0;
             int digits = 0;
-            string str3 = meshcode.Substring(0, 8);
+            string meshCode3 = meshcode.Substring(0, 8);
             int length = meshcode.Length;
             // Codes of any other length leave X and Y at 0.
             if (length == 13)
             {
-                meshX = int.Parse(meshcode.Substring(9, 2));
-                meshY = int.Parse(meshcode.Substring(11, 2));
+                meshY = int.Parse(meshcode.Substring(9, 2));
+                meshX = int.Parse(meshcode.Substring(11, 2));
             }
             else if (length == 15)
             {
-                meshX = int.Parse(meshcode.Substring(9, 3));
-                meshY = int.Parse(meshcode.Substring(12, 3));
+                meshY = int.Parse(meshcode.Substring(9, 3));
+                meshX = int.Parse(meshcode.Substring(12, 3));
             }
             startX = meshX * divCount;
             startY = meshY * divCount;
@@ -336,9 +336,9 @@ namespace SinsuiComposer.Converter
             {
                 for (int j = 0; j < divCount; j++)
                 {
-                    // The code is laid out as prefix, split digit, X, then Y; j steps X within a
-                    // row and i steps Y.
-                    afterMeshCode = str3 + suffix.ToString() + string.Format("{0:D" + digits + "}", startX + j) + string.Format("{0:D" + digits + "}", startY + i);
+                    // The code is laid out as prefix, split digit, Y, then X; j steps Y and i steps
+                    // X.
+                    afterMeshCode = meshCode3 + suffix.ToString() + string.Format("{0:D" + digits + "}", startY + j) + string.Format("{0:D" + digits + "}", startX + i);
                     rtnList.Add(afterMeshCode);
                 }
             }

@@ -48,7 +48,7 @@ namespace SinsuiComposer.Converter
                                     Unit = GetUnit(ConvertMode.Depth),
                                     DataName = GetDataName(ConvertMode.Depth),
                                     ValueSelector = mesh => mesh.Depth,
-                                    ValueSelector2 = mesh => mesh.FloodDepth,
+                                    EntityValueSelector = mesh => mesh.FloodDepth,
                                     ColReader = ColorReader.ReadColor(depthPath)
                                 },
                                 new DataProperty
@@ -57,7 +57,7 @@ namespace SinsuiComposer.Converter
                                     Unit = GetUnit(ConvertMode.Speed),
                                     DataName = GetDataName(ConvertMode.Speed),
                                     ValueSelector = mesh => mesh.Speed,
-                                    ValueSelector2 = mesh => mesh.FlowSpeed,
+                                    EntityValueSelector = mesh => mesh.FlowSpeed,
                                     ColReader = ColorReader.ReadColor(speedPath)
                                 }
                             };
@@ -156,10 +156,10 @@ namespace SinsuiComposer.Converter
                         #region データ編集
 
                         int retVal;
-                        // Rank and colour use the second selector (FloodDepth / FlowSpeed), not
+                        // Rank and colour use EntityValueSelector (FloodDepth / FlowSpeed), not
                         // ValueSelector. The -1 times mean no time span is written.
                         retVal = this.CreateMeshKml(rootFolder, "", subTitle, fileIdentifier, Path.GetFileName(maxcsvfile), prop, -1, -1,
-                                                    csvFile.MeshEntities, prop.ValueSelector2, outputMode, representMeshcode, prog);
+                                                    csvFile.MeshEntities, prop.EntityValueSelector, outputMode, representMeshcode, prog);
                         if (retVal < 0) return retVal;
                     }
                     #endregion

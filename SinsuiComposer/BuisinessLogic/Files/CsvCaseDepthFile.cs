@@ -187,7 +187,7 @@ namespace SinsuiComposer.BuisinessLogic.Files {
                 var preResult = CheckFourCorners(entity);
                 if (preResult == null) {
                     //一時データ登録
-                    CorrectCsvLine(entity, MeshEntities);
+                    CollectCsvLine(entity, MeshEntities);
                 } else {
                     results.Add(preResult);
                 }

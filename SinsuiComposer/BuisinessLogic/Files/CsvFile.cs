@@ -553,7 +553,7 @@ namespace SinsuiComposer.BuisinessLogic.Files
         /// <typeparam name="T">緯経度が含まれる基底クラスを指定する</typeparam>
         /// <param name="entity">処理対象のエンティティ</param>
         /// <param name="entities">データ格納用コレクション</param>
-        protected void CorrectCsvLine<T>(T entity, List<T> entities)
+        protected void CollectCsvLine<T>(T entity, List<T> entities)
                where T : MeshEntity
         {
             SetMinMaxCoordinate(entity);

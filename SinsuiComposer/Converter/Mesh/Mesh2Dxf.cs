@@ -99,11 +99,11 @@ namespace SinsuiComposer.Converter.Mesh
 
 			string workFolder = Path.Combine(outputDirPath, Constant.CADDirectoryName);
 
-			string fileName2 = Path.GetFileNameWithoutExtension(fileName);
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(fileName);
 
 			// The writer gets the base name without extension, placed under the DXF subfolder of
 			// the output folder.
-			string fileName3 = Path.Combine(workFolder, fileName2);
+			string filePathWithoutExtension = Path.Combine(workFolder, fileNameWithoutExtension);
 
 
 			//作業フォルダの作成
@@ -117,7 +117,7 @@ namespace SinsuiComposer.Converter.Mesh
 
 			// An early return of -2 inside this block still disposes the writer, so a stopped run
 			// can leave a partial drawing behind.
-			using (DxfWriter writer = new DxfWriter(fileName3))
+			using (DxfWriter writer = new DxfWriter(filePathWithoutExtension))
 			{
 				//チェック用
 				if (this.isRun == false)

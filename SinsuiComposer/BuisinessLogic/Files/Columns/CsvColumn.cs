@@ -89,7 +89,7 @@ namespace SinsuiComposer.BuisinessLogic.Files.Columns
         /// The same checks for decimal values. The bounds are shown with one decimal place, so 0 is
         /// shown as "0.0".
         /// </summary>
-        protected FormatCheckResult CheckFormatIntRange(string col, double? min, double? max)
+        protected FormatCheckResult CheckFormatRealRange(string col, double? min, double? max)
         {
             if (!string.IsNullOrEmpty(col))
             {

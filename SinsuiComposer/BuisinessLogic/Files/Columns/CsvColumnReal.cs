@@ -34,7 +34,7 @@ namespace SinsuiComposer.BuisinessLogic.Files.Columns
                 {
                     results.Add(CheckFormatColFormat(col, Constant.RealNumberFormat));
                 }
-                if (IsOk(results)) results.Add(CheckFormatIntRange(col, MinValue, MaxValue));
+                if (IsOk(results)) results.Add(CheckFormatRealRange(col, MinValue, MaxValue));
             }
             return results.FindAll(r => r.Result != ResultCode.OK);
         }
