@@ -8,7 +8,7 @@ namespace SinsuiComposer
         /// <summary>
         /// KMLタイトル
         /// </summary>
-        public string kmlTytle { get; set; }
+        public string kmlTitle { get; set; }
 
         public frmKMLTitle()
         {
@@ -17,7 +17,7 @@ namespace SinsuiComposer
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            kmlTytle = this.txtTitle.Text;
+            kmlTitle = this.txtTitle.Text;
             this.DialogResult = DialogResult.OK;
             this.Close();
         }

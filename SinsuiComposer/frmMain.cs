@@ -54,7 +54,7 @@ namespace SinsuiComposer
         private Mesh2Dxf mesh2Dxf = new Mesh2Dxf();
         private Mesh2Kml mesh2Kml = new Mesh2Kml();
         private Mesh2Shape mesh2Shape = new Mesh2Shape();
-        private Mesh2ComposeMesh m2m = new Mesh2ComposeMesh();
+        private Mesh2ComposeMesh mesh2ComposeMesh = new Mesh2ComposeMesh();
 
         #region イベント処理
 
@@ -228,7 +228,7 @@ namespace SinsuiComposer
                 else
                 {
                     this.isRun = false;
-                    this.m2m.setRunning(false);
+                    this.mesh2ComposeMesh.setRunning(false);
                     ComposeEnableSetting(true);
                 }
             }
@@ -342,7 +342,7 @@ namespace SinsuiComposer
                     return;
                 }
                 //上書き確認
-                if (MessageBox.Show(Messages.QestionFileOverwriteCheck,
+                if (MessageBox.Show(Messages.QuestionFileOverwriteCheck,
                                       C_MSG_TITLE_CONVERT_KML, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {
                     return;
@@ -353,7 +353,7 @@ namespace SinsuiComposer
                 {
                     return;
                 }
-                string kmlTitle = frmKMLTitle.kmlTytle;
+                string kmlTitle = frmKMLTitle.kmlTitle;
 
                 //対象ファイルが存在しない場合は処理を終了
                 if (GetMaxCSVHeader(csvComposedFilePath).meshCount < 1)
@@ -624,7 +624,7 @@ namespace SinsuiComposer
                     return;
                 }
 
-                if (MessageBox.Show(Messages.QestionFileOverwriteCheck, 
+                if (MessageBox.Show(Messages.QuestionFileOverwriteCheck, 
                                      C_MSG_TITLE_COMPOSE, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {
                     return;
@@ -653,23 +653,23 @@ namespace SinsuiComposer
                     return;
                 }
 
-                string[] _inputFiles = new string[this.lstInputFile.Items.Count];
+                string[] inputFiles = new string[this.lstInputFile.Items.Count];
                 for (int i = 0; i < this.lstInputFile.Items.Count; i++)
                 {
-                    _inputFiles[i] = this.lstInputFile.Items[i].ToString();
+                    inputFiles[i] = this.lstInputFile.Items[i].ToString();
                 }
                 // A new composer is created for each run, so the cancel branch in btnCompose_Click
                 // signals whichever instance is current. The progress handler is attached only to
                 // this new instance and detached again in the finally block.
-                m2m = new Mesh2ComposeMesh();
+                mesh2ComposeMesh = new Mesh2ComposeMesh();
                 try
                 {
                     //StatusBar
                     this.Invoke(new statusBarDelegate(StatusBar), new object[] { "浸水想定区域図合成開始" });
 
-                    m2m.RaiseProgress += new Converter.Converter.RaiseProgressCallback(ProgressHandler);
-                    m2m.setRunning(true);
-                    int result = m2m.ComposeMaxAllCSV(this.txtOutputDir.Text, outPutFilePath, _inputFiles);
+                    mesh2ComposeMesh.RaiseProgress += new Converter.Converter.RaiseProgressCallback(ProgressHandler);
+                    mesh2ComposeMesh.setRunning(true);
+                    int result = mesh2ComposeMesh.ComposeMaxAllCSV(this.txtOutputDir.Text, outPutFilePath, inputFiles);
                     // 0 means success, -1 means failure and -2 means the run was cancelled. Any
                     // other value only clears the status bar.
                     switch (result)
@@ -702,7 +702,7 @@ namespace SinsuiComposer
                 {
                     //StatusBar
                     this.Invoke(new statusBarDelegate(StatusBar), new object[] { "" });
-                    m2m.RaiseProgress -= new Converter.Converter.RaiseProgressCallback(ProgressHandler);
+                    mesh2ComposeMesh.RaiseProgress -= new Converter.Converter.RaiseProgressCallback(ProgressHandler);
                 }
             }
             catch (Exception ex)
@@ -740,7 +740,7 @@ namespace SinsuiComposer
                     return;
                 }
                 //上書き確認
-                if (MessageBox.Show(Messages.QestionFileOverwriteCheck, 
+                if (MessageBox.Show(Messages.QuestionFileOverwriteCheck, 
                                      C_MSG_TITLE_CONVERT_GIS, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {
                     return;
@@ -876,7 +876,7 @@ namespace SinsuiComposer
                     return;
                 }
                 //上書き確認
-                if (MessageBox.Show(Messages.QestionFileOverwriteCheck, 
+                if (MessageBox.Show(Messages.QuestionFileOverwriteCheck, 
                                      C_MSG_TITLE_CONVERT_CAD, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {
                     return;
@@ -1033,7 +1033,7 @@ namespace SinsuiComposer
             string csvHeader = string.Empty;
             string csvTitle = string.Empty;
             int meshCount = 0;
-            int brackets = 0;
+            int lineIndex = 0;
 
             // Files are read as Shift_JIS, so the inputs must use that encoding for the title and
             // header text to come through intact.
@@ -1047,7 +1047,7 @@ namespace SinsuiComposer
                 {
                     string line = reader.ReadLine();
                     string[] stArray = line.Split(new char[] { ',' }).Select(x => x.Trim()).ToArray();
-                    switch (brackets)
+                    switch (lineIndex)
                     {
                         case 0:
                             csvTitle = stArray[0];
@@ -1065,13 +1065,13 @@ namespace SinsuiComposer
                             meshCode = stArray[0];
                             break;
                     }
-                    // brackets is above 2 only after the first data row has been handled, so the
+                    // lineIndex is above 2 only after the first data row has been handled, so the
                     // break comes after the mesh code is stored and before the counter moves on.
-                    if (brackets > 2)
+                    if (lineIndex > 2)
                     {
                         break;
                     }
-                    brackets++;
+                    lineIndex++;
                 }
                 // splitCount comes from the mesh code of the first data row alone, so every row in
                 // the file is assumed to share that row's split count. For a file shorter than
@@ -1186,14 +1186,14 @@ namespace SinsuiComposer
             MeshUtility.Mesh2Lonlat(meshCode, out BaseX, out BaseY, out splitCnt);
 
             //メッシュの座標を求める
-            double splitXUnitWidht = MeshUtility._3meshWidth / (splitCnt);
+            double splitXUnitWidth = MeshUtility._3meshWidth / (splitCnt);
             double splitYUnitHeight = MeshUtility._3meshHeight / (splitCnt);
 
             return new MeshEntity()
             {
                 P1Coordinate = new CoordinateEntity(BaseX, BaseY),
-                P2Coordinate = new CoordinateEntity((BaseX + splitXUnitWidht), BaseY),
-                P3Coordinate = new CoordinateEntity((BaseX + splitXUnitWidht), (BaseY + splitYUnitHeight)),
+                P2Coordinate = new CoordinateEntity((BaseX + splitXUnitWidth), BaseY),
+                P3Coordinate = new CoordinateEntity((BaseX + splitXUnitWidth), (BaseY + splitYUnitHeight)),
                 P4Coordinate = new CoordinateEntity(BaseX, (BaseY + splitYUnitHeight))
             };
         }

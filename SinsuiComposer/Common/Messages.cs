@@ -13,8 +13,8 @@ namespace SinsuiComposer.Common {
         /// <summary>
         /// The embedded \n splits the question over two lines in the message box.
         /// </summary>
-        public const string QestionShapeFileCheck = "既に出力されたファイルが存在します。\n上書きしてよろしいですか？";
-        public const string QestionFileOverwriteCheck = "ファイルが存在する場合は上書きされます。\n続行しますか？";
+        public const string QuestionShapeFileCheck = "既に出力されたファイルが存在します。\n上書きしてよろしいですか？";
+        public const string QuestionFileOverwriteCheck = "ファイルが存在する場合は上書きされます。\n続行しますか？";
 
         #endregion
 
