@@ -105,8 +105,7 @@ namespace SinsuiComposer.Common {
         /// </summary>
         public const string ComposeTitleName = "浸水想定区域図合成";
         /// <summary>
-        /// These titles are passed with progress notifications; Mesh2Dxf sends
-        /// CADDataOutputTitleName.
+        /// These titles are passed with progress notifications, one per converter.
         /// </summary>
         public const string GISDataOutputTitleName = "GISデータ変換";
         public const string KMLDataOutputTitleName = "KMLデータ変換";
